@@ -1,0 +1,325 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Owns the queue of notes stacked on screen, the sentence table, the teacher's pacing and the
+/// fading of notes that are dragged or sit left of the three-quarter line.
+/// </summary>
+public  class NoteManager : MonoBehaviour
+{
+    internal List<Note> storage;
+    internal Note draggingNote;
+    public bool dragging;
+    internal int totalUID;
+    internal ScoreCounter counter;
+    int teacherFlag;
+    internal Dictionary<string, ArrayList> table = new Dictionary<string, ArrayList>();
+
+    bool switching;
+    internal class Note
+    {
+        internal int from;
+        internal int to;
+        internal string message;
+        internal Transform transformRef;
+        internal int UID;
+        internal bool firstDrag;
+        internal void Initialize(int from, int to, string message, Transform transformRef)
+        {
+            this.from = from;
+            this.to = to;
+            this.message = message;
+            this.transformRef = transformRef;
+            // Each note takes the next value of totalUID, so UIDs start at 1 and stay unique for
+            // the life of this manager; the duplicate check in Update relies on that.
+            this.UID = GameObject.Find("NoteManager").GetComponent<NoteManager>().totalUID++;
+            firstDrag = true;
+        }
+    }
+    internal class ScoreCounter
+    {
+        internal int delivered;
+        internal int messed;
+        internal int reported;
+        internal int kept;
+    }
+    void Start()
+    {
+        teacherFlag = 1;
+        storage = new List<Note>();
+        counter = new ScoreCounter();
+        totalUID = 1;
+        string allText = Resources.Load<TextAsset>("sentences").text;
+        string[] lines = allText.Split('\n');
+        // The sentence file is read in blocks of four lines: the sentence, then three reaction
+        // lines. Trailing lines that don't make a full block are skipped.
+        for(int i=0; i<lines.Length-3; i+=4)
+       {
+            if (lines[i] != null && lines[i + 1] != null && lines[i + 2] != null && lines[i + 3] != null)
+                table.Add(lines[i], new ArrayList() { helperCount(lines[i + 1]), helperCount(lines[i + 2]), helperCount(lines[i + 3]) });
+       }
+        GameObject.Find("StudentTexture").transform.Find("Student13").GetComponent<EmoteAnimation>().type = 7;
+        GameObject.Find("StudentTexture").transform.Find("Student13").GetComponent<EmoteAnimation>().start = true;
+    }
+    /// <summary>
+    /// Maps a reaction line to a code from 1 to 6 by the first keyword found, checked in this
+    /// order; a line with none of them gives 99.
+    /// </summary>
+    private int helperCount(string str)
+    {
+        if (str.Contains("Laugh")) return 1;
+        if (str.Contains("Agreement")) return 2;
+        if (str.Contains("Excitement")) return 3;
+        if (str.Contains("Confusion")) return 4;
+        if (str.Contains("Love")) return 5;
+        if (str.Contains("Anger")) return 6;
+        return 99;
+
+    }
+    internal Note SpawnNote(int from, int to)
+    {
+
+        // Throws if the table is empty, because Random.Range(0, 0) returns 0 and indexes an empty
+        // list.
+        List<string> availableSentences = new List<string>(table.Keys);
+        string sentenceSelected = availableSentences[Random.Range(0, availableSentences.Count)];
+        Note note = new Note();
+        Transform notetRef = Instantiate(Resources.Load<Transform>("NotePrefab"));
+        notetRef.Find("Text").GetComponent<Text>().text = sentenceSelected;
+        notetRef.SetParent(gameObject.transform);
+        note.Initialize(from, to, sentenceSelected, notetRef);
+        return note;
+    }
+    internal void RegisterShine(int i)
+    {
+        GameObject.Find("StudentTexture").transform.Find("Student" + i).GetComponent<PictureShining>().shining = true;
+    }
+    internal void CancelShine(int i)
+    {
+        GameObject.Find("StudentTexture").transform.Find("Student" + i).GetComponent<PictureShining>().shining = false;
+    }
+    /// <summary>
+    /// An index past the end falls back to appending, so callers may pass any index at or beyond
+    /// the count.
+    /// </summary>
+    internal void AddNoteToList(Note toBeAdded, int index)
+    {
+        if(index > storage.Count-1)
+        {
+            AddNoteToList(toBeAdded);
+            return;
+        }
+        storage.Insert(index, toBeAdded);
+        // Every insert shifts later notes, so all helper indices are rewritten to match their list
+        // position.
+        for (int i = 0; i < storage.Count; i++)
+        {
+            if (storage[i] != null && storage[i].transformRef != null)
+            {
+                Note temp1 = storage[i];
+                temp1.transformRef.GetComponent<DragDropNoteHelper>().index = i;
+            }
+        }
+        NotePositionUpdate();
+    }
+    internal void AddNoteToList(Note toBeAdded)
+    {
+        storage.Add(toBeAdded);
+        for (int i = 0; i < storage.Count; i++)
+        {
+            if (storage[i] != null && storage[i].transformRef != null)
+            {
+                Note temp1 = storage[i];
+                temp1.transformRef.GetComponent<DragDropNoteHelper>().index = i;
+            }
+        }
+        NotePositionUpdate();
+    }
+    /// <summary>
+    /// Matches on UID rather than reference; only the first match is removed.
+    /// </summary>
+    internal void RemoveFromList(Note toBeDeleted)
+    {
+        for(int i=0; i<storage.Count; i++)
+        {
+            Note temp1 = storage[i];
+            if(temp1.UID == toBeDeleted.UID)
+            {
+                storage.RemoveAt(i);
+                // Throws if toBeDeleted or its transform is null, which is the case for the empty
+                // slots Update passes in.
+                toBeDeleted.transformRef.GetComponent<DragDropNoteHelper>().index = -1;
+                break;
+            }
+        }
+        for (int i = 0; i < storage.Count; i++)
+        {
+            if (storage[i] != null && storage[i].transformRef != null)
+            {
+                Note temp1 = storage[i];
+                temp1.transformRef.GetComponent<DragDropNoteHelper>().index = i;
+            }
+        }
+        NotePositionUpdate();
+    }
+    void NotePositionUpdate()
+    {
+        for (int i = 0; i < storage.Count; i++)
+        {
+            Transform temp1 = storage[i].transformRef;
+            // Notes stack downward 175 units apart from y 265 relative to the parent: slot 0 sits
+            // at 265, slot 2 at -85.
+            temp1.GetComponent<MovementHandler>().RegisterHandler(new Vector3(480f, 265f - 175 * i) + temp1.parent.position, temp1.rotation.eulerAngles, 0.2f);
+        }
+    }
+    /// <summary>
+    /// The 1.5 s delay lets the teacher rest at the clamped edge before turning back; switching
+    /// stops a second turn from starting while one is pending.
+    /// </summary>
+    IEnumerator shiftFlag()
+    {
+        yield return new WaitForSeconds(1.5f);
+        // teacherFlag is +1 or -1 and sets which way the teacher moves each frame.
+        teacherFlag *= -1;
+        switching = false;
+    }
+    // Update is called once per frame
+    void Update()
+    {
+        // change teacher turn direction
+        if(GameObject.Find("TeacherTexture").transform.localPosition.x > -100 || 
+            GameObject.Find("TeacherTexture").transform.localPosition.x < -350)
+        {
+
+            if (!switching)
+            {
+                StartCoroutine(shiftFlag());
+                switching = true;
+            }
+
+        }
+        float velocityFactor = 1f;
+        // Clamps x to the range -350 to -100, otherwise moves 1 unit per frame in the current
+        // direction.
+        GameObject.Find("TeacherTexture").transform.localPosition = new Vector3(
+           GameObject.Find("TeacherTexture").transform.localPosition.x > -100f ? -100f :
+                        GameObject.Find("TeacherTexture").transform.localPosition.x < -350f ? -350f :
+                        GameObject.Find("TeacherTexture").transform.localPosition.x + teacherFlag * velocityFactor,
+                        GameObject.Find("TeacherTexture").transform.localPosition.y,
+                        GameObject.Find("TeacherTexture").transform.localPosition.z);
+        // remove and mark the empty slot
+        bool again = true;
+        // Loops until no null note or destroyed transform remains, removing one per pass because
+        // removal rewrites the list.
+        while (again)
+        {
+            again = false;
+            for (int i=0; i<storage.Count; i++)
+            {
+                if(storage[i] == null || storage[i].transformRef == null)
+                {
+                    again = true;
+                }
+            }
+            for (int i = 0; i < storage.Count; i++)
+            {
+                if(storage[i] == null || storage[i].transformRef == null)
+                {
+                    RemoveFromList(storage[i]);
+                    break;
+                }
+            }
+        }
+
+        // remove duplicate objects
+        again = true;
+        // Drops later copies of the same UID; after each removal the list has changed, so the scan
+        // starts over.
+        while (again)
+        {
+            again = false;
+            for (int i = 0; i < storage.Count; i++)
+            {
+                int beingChecked = storage[i].UID;
+                for (int j=i+1; j<storage.Count; j++)
+                {
+                    if (storage[j].UID == beingChecked)
+                    {
+                        RemoveFromList(storage[j]);
+                        again = true;
+                        break;
+                    }
+                }
+            }
+        }
+
+
+        // transparency of texts
+        if (dragging)
+        {
+            draggingNote.transformRef.position = Input.mousePosition;
+            // Left of three quarters of the screen width the note body and text turn transparent
+            // and only the paper icon shows; to the right the full note shows and the icon hides.
+            if (Input.mousePosition.x <= 0.75f * Screen.width)
+            {
+                draggingNote.transformRef.GetComponent<RawImage>().color = new Color(draggingNote.transformRef.GetComponent<RawImage>().color.r,
+                    draggingNote.transformRef.GetComponent<RawImage>().color.g,
+                    draggingNote.transformRef.GetComponent<RawImage>().color.b, 0);
+                draggingNote.transformRef.Find("Text").transform.GetComponent<Text>().color = new Color(draggingNote.transformRef.Find("Text").transform.GetComponent<Text>().color.r,
+                    draggingNote.transformRef.Find("Text").transform.GetComponent<Text>().color.g,
+                    draggingNote.transformRef.Find("Text").transform.GetComponent<Text>().color.b, 0);
+                draggingNote.transformRef.Find("PaperIcon").transform.GetComponent<RawImage>().color = new Color(draggingNote.transformRef.Find("PaperIcon").transform.GetComponent<RawImage>().color.r,
+                    draggingNote.transformRef.Find("PaperIcon").transform.GetComponent<RawImage>().color.g,
+                    draggingNote.transformRef.Find("PaperIcon").transform.GetComponent<RawImage>().color.b, 255);
+            }
+            else
+            {
+                draggingNote.transformRef.GetComponent<RawImage>().color = new Color(draggingNote.transformRef.GetComponent<RawImage>().color.r,
+                draggingNote.transformRef.GetComponent<RawImage>().color.g,
+                draggingNote.transformRef.GetComponent<RawImage>().color.b, 255);
+                draggingNote.transformRef.Find("Text").transform.GetComponent<Text>().color = new Color(draggingNote.transformRef.Find("Text").transform.GetComponent<Text>().color.r,
+                    draggingNote.transformRef.Find("Text").transform.GetComponent<Text>().color.g,
+                    draggingNote.transformRef.Find("Text").transform.GetComponent<Text>().color.b, 255);
+                draggingNote.transformRef.Find("PaperIcon").transform.GetComponent<RawImage>().color = new Color(draggingNote.transformRef.Find("PaperIcon").transform.GetComponent<RawImage>().color.r,
+                    draggingNote.transformRef.Find("PaperIcon").transform.GetComponent<RawImage>().color.g,
+                    draggingNote.transformRef.Find("PaperIcon").transform.GetComponent<RawImage>().color.b, 0);
+            }
+        }
+        else
+        {
+            for (int i = 0; i < storage.Count; i++)
+            {
+                if (storage[i] != null && storage[i].transformRef != null)
+                {
+                    Transform temp1 = storage[i].transformRef;
+                    if (temp1.position.x <= 0.75f * Screen.width)
+                    {
+                        temp1.GetComponent<RawImage>().color = new Color(temp1.GetComponent<RawImage>().color.r,
+                        temp1.GetComponent<RawImage>().color.g,
+                        temp1.GetComponent<RawImage>().color.b, 0);
+                        temp1.Find("Text").transform.GetComponent<Text>().color = new Color(temp1.Find("Text").transform.GetComponent<Text>().color.r,
+                        temp1.Find("Text").transform.GetComponent<Text>().color.g,
+                        temp1.Find("Text").transform.GetComponent<Text>().color.b, 0);
+                        temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color = new Color(temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.r,
+                    temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.g,
+                    temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.b, 255);
+                    }
+                    else
+                    {
+                        temp1.GetComponent<RawImage>().color = new Color(temp1.GetComponent<RawImage>().color.r,
+                        temp1.GetComponent<RawImage>().color.g,
+                        temp1.GetComponent<RawImage>().color.b, 255);
+                        temp1.Find("Text").transform.GetComponent<Text>().color = new Color(temp1.Find("Text").transform.GetComponent<Text>().color.r,
+                        temp1.Find("Text").transform.GetComponent<Text>().color.g,
+                        temp1.Find("Text").transform.GetComponent<Text>().color.b, 255);
+                        temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color = new Color(temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.r,
+                    temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.g,
+                    temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.b, 0);
+                    }
+                }
+            }
+        }
+    }
+}
