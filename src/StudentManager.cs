@@ -66,17 +66,17 @@ public class StudentManager : MonoBehaviour
     }
     void StudentPicker()
     {
-        // The upper bound of Random.Range on ints is exclusive, so only rows and columns 0 to 3
-        // are chosen.
-        int row = Random.Range(0, 4);
-        int col = Random.Range(0, 4);
+        // The upper bound of Random.Range on ints is exclusive, so rows and columns 0 to 4 are
+        // chosen.
+        int row = Random.Range(0, rows);
+        int col = Random.Range(0, columns);
         while (row == 2 && col == 2) // exclude the teacher
         {
-            row = Random.Range(0, 4);
-            col = Random.Range(0, 4);
+            row = Random.Range(0, rows);
+            col = Random.Range(0, columns);
         }
-        // Yields 0 to 4, so the sixth member of each group is never chosen as receiver.
-        int temp = Random.Range(0, 5);
+        // Yields 0 to 5, so any of the six members of a group can be chosen as receiver.
+        int temp = Random.Range(0, group1A.Length);
         if (pick)
         {
             sender = studentMatrix[row, col];
