@@ -31,37 +31,34 @@ namespace UnityEngine
         /// </summary>
         public static void Destroy(Object obj)
         {
-            GameObject.pendingDestroy.Add(obj as GameObject ?? ((Component)obj).gameObject);
+            GameObject.pendingDestroy.Add(Owner(obj));
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            (target as GameObject ?? ((Component)target).gameObject).kept = true;
+            Owner(target).kept = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, null);
+        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, null, Quaternion.identity);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, null, Quaternion.identity);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, null, position, rotation);
+
+        static T Instantiate<T>(T original, Transform parent, Vector3? position, Quaternion rotation) where T : Object
         {
-            T copy = Instantiate(original, null, position);
-            (copy as GameObject ?? (copy as Component).gameObject).transform.rotation = rotation;
-            return copy;
-        }
-
-        static T Instantiate<T>(T original, Transform parent, Vector3? position) where T : Object
-        {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = source.Clone(parent, true);
-            copy.name = source.name + "(Clone)";
+            GameObject copy = Owner(original).Clone(parent, true);
+            copy.name = Owner(original).name + "(Clone)";
             if (position.HasValue)
             {
                 copy.transform.position = position.Value;
+                copy.transform.rotation = rotation;
             }
             copy.Awaken();
             return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
         }
+
+        static GameObject Owner(Object target) => target as GameObject ?? ((Component)target).gameObject;
 
         internal Object Copy() => (Object)MemberwiseClone();
     }
@@ -139,7 +136,7 @@ namespace UnityEngine
                 method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
                 messages[(GetType(), message)] = method;
             }
-            method?.Invoke(this, null);
+            method?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
     }
 
