@@ -138,19 +138,19 @@ public  class NoteManager : MonoBehaviour
         NotePositionUpdate();
     }
     /// <summary>
-    /// Matches on UID rather than reference; only the first match is removed.
+    /// Matches on UID rather than reference; only the last match is removed.
     /// </summary>
     internal void RemoveFromList(Note toBeDeleted)
     {
-        for(int i=0; i<storage.Count; i++)
+        for(int i=storage.Count-1; i>=0; i--)
         {
             Note temp1 = storage[i];
             if(temp1.UID == toBeDeleted.UID)
             {
                 storage.RemoveAt(i);
-                // Throws if toBeDeleted or its transform is null, which is the case for the empty
-                // slots Update passes in.
-                toBeDeleted.transformRef.GetComponent<DragDropNoteHelper>().index = -1;
+                // The empty slots Update passes in have no transform left to mark.
+                if (toBeDeleted.transformRef != null)
+                    toBeDeleted.transformRef.GetComponent<DragDropNoteHelper>().index = -1;
                 break;
             }
         }
@@ -202,11 +202,11 @@ public  class NoteManager : MonoBehaviour
         }
         float velocityFactor = 1f;
         // Clamps x to the range -350 to -100, otherwise moves 1 unit per frame in the current
-        // direction.
+        // direction; while a turn is pending the teacher rests at the edge.
         GameObject.Find("TeacherTexture").transform.localPosition = new Vector3(
            GameObject.Find("TeacherTexture").transform.localPosition.x > -100f ? -100f :
                         GameObject.Find("TeacherTexture").transform.localPosition.x < -350f ? -350f :
-                        GameObject.Find("TeacherTexture").transform.localPosition.x + teacherFlag * velocityFactor,
+                        GameObject.Find("TeacherTexture").transform.localPosition.x + (switching ? 0 : teacherFlag * velocityFactor),
                         GameObject.Find("TeacherTexture").transform.localPosition.y,
                         GameObject.Find("TeacherTexture").transform.localPosition.z);
         // remove and mark the empty slot

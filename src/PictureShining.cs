@@ -18,9 +18,9 @@ public class PictureShining : MonoBehaviour
             float speed = 0.008f;
             // Each channel drops by 0.008 per frame and jumps back to 1.1 once it would fall below
             // 0.7, making a repeating fade.
-            GetComponent<RawImage>().color = new Color(GetComponent<RawImage>().color.r + speed < 0.7f ? 1.1f : GetComponent<RawImage>().color.r - speed,
-                                        GetComponent<RawImage>().color.g + speed < 0.7f ? 1.1f : GetComponent<RawImage>().color.g - speed,
-                                GetComponent<RawImage>().color.b + speed < 0.7f ? 1.1f : GetComponent<RawImage>().color.b - speed, 1);
+            GetComponent<RawImage>().color = new Color(GetComponent<RawImage>().color.r - speed < 0.7f ? 1.1f : GetComponent<RawImage>().color.r - speed,
+                                        GetComponent<RawImage>().color.g - speed < 0.7f ? 1.1f : GetComponent<RawImage>().color.g - speed,
+                                GetComponent<RawImage>().color.b - speed < 0.7f ? 1.1f : GetComponent<RawImage>().color.b - speed, 1);
 
         }
         else

@@ -73,7 +73,7 @@ public class SwitchScene : MonoBehaviour
             // black, which is the target set by LightCurtain.
             if (curtain.GetComponent<RawImage>().color.r == 0)
             {
-                if (curtain.GetComponent<RawImage>().color.r == 0)
+                if (curtain.GetComponent<RawImage>().color.g == 0)
                 {
                     if (curtain.GetComponent<RawImage>().color.b == 0)
                     {
@@ -98,7 +98,8 @@ public class SwitchScene : MonoBehaviour
             {
                 GameObject.Find("Directional Light").GetComponent<Light>().intensity -= 0.05f;
             }
-            if(GameObject.Find("Directional Light").GetComponent<Light>().intensity == lightTarget)
+            // Steps of 0.05 rarely land on the target exactly, so within one step counts as there.
+            if(Mathf.Abs(GameObject.Find("Directional Light").GetComponent<Light>().intensity - lightTarget) < 0.05f)
             {
                 lightChange = false;
                 // Resetting the target to 1 leaves normal brightness as the default for the next

@@ -208,6 +208,12 @@ public class GameTests
         x = teacher.localPosition.x;
         Play.Run("wait 0.5");
         Assert.Equal(x - 30, teacher.localPosition.x, 0);
+        // At 30 frames a second the rest at the left edge lasts an odd 45 frames; the teacher still crosses back.
+        for (int i = 0; i < 450; i++)
+        {
+            Time.RunFrame(1f / 30);
+        }
+        Assert.InRange(teacher.localPosition.x, -200, -100);
     }
 
     [Fact]

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: time, input, screen, random numbers, saved values, resources
-// and lights.
+// Stand-in for the Unity engine: time, input, screen, maths, random numbers, saved values,
+// resources and lights.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -59,6 +59,11 @@ namespace UnityEngine
     {
         public static int width => 1920;
         public static int height => 1080;
+    }
+
+    public static class Mathf
+    {
+        public static float Abs(float f) => System.Math.Abs(f);
     }
 
     public static class Random
