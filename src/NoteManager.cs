@@ -14,7 +14,7 @@ public  class NoteManager : MonoBehaviour
     public bool dragging;
     internal int totalUID;
     internal ScoreCounter counter;
-    int teacherFlag;
+    int teacherDirection;
     internal Dictionary<string, ArrayList> table = new Dictionary<string, ArrayList>();
 
     bool switching;
@@ -47,7 +47,7 @@ public  class NoteManager : MonoBehaviour
     }
     void Start()
     {
-        teacherFlag = 1;
+        teacherDirection = 1;
         storage = new List<Note>();
         counter = new ScoreCounter();
         totalUID = 1;
@@ -58,7 +58,7 @@ public  class NoteManager : MonoBehaviour
         for(int i=0; i<lines.Length-3; i+=4)
        {
             if (lines[i] != null && lines[i + 1] != null && lines[i + 2] != null && lines[i + 3] != null)
-                table.Add(lines[i], new ArrayList() { helperCount(lines[i + 1]), helperCount(lines[i + 2]), helperCount(lines[i + 3]) });
+                table.Add(lines[i], new ArrayList() { EmoteType(lines[i + 1]), EmoteType(lines[i + 2]), EmoteType(lines[i + 3]) });
        }
         GameObject.Find("StudentTexture").transform.Find("Student13").GetComponent<EmoteAnimation>().type = 7;
         GameObject.Find("StudentTexture").transform.Find("Student13").GetComponent<EmoteAnimation>().start = true;
@@ -67,14 +67,14 @@ public  class NoteManager : MonoBehaviour
     /// Maps a reaction line to a code from 1 to 6 by the first keyword found, checked in this
     /// order; a line with none of them gives 99.
     /// </summary>
-    private int helperCount(string str)
+    private int EmoteType(string reaction)
     {
-        if (str.Contains("Laugh")) return 1;
-        if (str.Contains("Agreement")) return 2;
-        if (str.Contains("Excitement")) return 3;
-        if (str.Contains("Confusion")) return 4;
-        if (str.Contains("Love")) return 5;
-        if (str.Contains("Anger")) return 6;
+        if (reaction.Contains("Laugh")) return 1;
+        if (reaction.Contains("Agreement")) return 2;
+        if (reaction.Contains("Excitement")) return 3;
+        if (reaction.Contains("Confusion")) return 4;
+        if (reaction.Contains("Love")) return 5;
+        if (reaction.Contains("Anger")) return 6;
         return 99;
 
     }
@@ -86,10 +86,10 @@ public  class NoteManager : MonoBehaviour
         List<string> availableSentences = new List<string>(table.Keys);
         string sentenceSelected = availableSentences[Random.Range(0, availableSentences.Count)];
         Note note = new Note();
-        Transform notetRef = Instantiate(Resources.Load<Transform>("NotePrefab"));
-        notetRef.Find("Text").GetComponent<Text>().text = sentenceSelected;
-        notetRef.SetParent(gameObject.transform);
-        note.Initialize(from, to, sentenceSelected, notetRef);
+        Transform noteTransform = Instantiate(Resources.Load<Transform>("NotePrefab"));
+        noteTransform.Find("Text").GetComponent<Text>().text = sentenceSelected;
+        noteTransform.SetParent(gameObject.transform);
+        note.Initialize(from, to, sentenceSelected, noteTransform);
         return note;
     }
     internal void RegisterShine(int i)
@@ -118,8 +118,7 @@ public  class NoteManager : MonoBehaviour
         {
             if (storage[i] != null && storage[i].transformRef != null)
             {
-                Note temp1 = storage[i];
-                temp1.transformRef.GetComponent<DragDropNoteHelper>().index = i;
+                storage[i].transformRef.GetComponent<DragDropNoteHelper>().index = i;
             }
         }
         NotePositionUpdate();
@@ -131,8 +130,7 @@ public  class NoteManager : MonoBehaviour
         {
             if (storage[i] != null && storage[i].transformRef != null)
             {
-                Note temp1 = storage[i];
-                temp1.transformRef.GetComponent<DragDropNoteHelper>().index = i;
+                storage[i].transformRef.GetComponent<DragDropNoteHelper>().index = i;
             }
         }
         NotePositionUpdate();
@@ -144,8 +142,7 @@ public  class NoteManager : MonoBehaviour
     {
         for(int i=storage.Count-1; i>=0; i--)
         {
-            Note temp1 = storage[i];
-            if(temp1.UID == toBeDeleted.UID)
+            if(storage[i].UID == toBeDeleted.UID)
             {
                 storage.RemoveAt(i);
                 // The empty slots Update passes in have no transform left to mark.
@@ -158,8 +155,7 @@ public  class NoteManager : MonoBehaviour
         {
             if (storage[i] != null && storage[i].transformRef != null)
             {
-                Note temp1 = storage[i];
-                temp1.transformRef.GetComponent<DragDropNoteHelper>().index = i;
+                storage[i].transformRef.GetComponent<DragDropNoteHelper>().index = i;
             }
         }
         NotePositionUpdate();
@@ -168,21 +164,21 @@ public  class NoteManager : MonoBehaviour
     {
         for (int i = 0; i < storage.Count; i++)
         {
-            Transform temp1 = storage[i].transformRef;
+            Transform noteTransform = storage[i].transformRef;
             // Notes stack downward 175 units apart from y 265 relative to the parent: slot 0 sits
             // at 265, slot 2 at -85.
-            temp1.GetComponent<MovementHandler>().RegisterHandler(new Vector3(480f, 265f - 175 * i) + temp1.parent.position, temp1.rotation.eulerAngles, 0.2f);
+            noteTransform.GetComponent<MovementHandler>().RegisterHandler(new Vector3(480f, 265f - 175 * i) + noteTransform.parent.position, noteTransform.rotation.eulerAngles, 0.2f);
         }
     }
     /// <summary>
     /// The 1.5 s delay lets the teacher rest at the clamped edge before turning back; switching
     /// stops a second turn from starting while one is pending.
     /// </summary>
-    IEnumerator shiftFlag()
+    IEnumerator TurnTeacher()
     {
         yield return new WaitForSeconds(1.5f);
-        // teacherFlag is +1 or -1 and sets which way the teacher moves each frame.
-        teacherFlag *= -1;
+        // teacherDirection is +1 or -1 and sets which way the teacher moves each frame.
+        teacherDirection *= -1;
         switching = false;
     }
     // Update is called once per frame
@@ -195,7 +191,7 @@ public  class NoteManager : MonoBehaviour
 
             if (!switching)
             {
-                StartCoroutine(shiftFlag());
+                StartCoroutine(TurnTeacher());
                 switching = true;
             }
 
@@ -206,7 +202,7 @@ public  class NoteManager : MonoBehaviour
         GameObject.Find("TeacherTexture").transform.localPosition = new Vector3(
            GameObject.Find("TeacherTexture").transform.localPosition.x > -100f ? -100f :
                         GameObject.Find("TeacherTexture").transform.localPosition.x < -350f ? -350f :
-                        GameObject.Find("TeacherTexture").transform.localPosition.x + (switching ? 0 : teacherFlag * velocityFactor),
+                        GameObject.Find("TeacherTexture").transform.localPosition.x + (switching ? 0 : teacherDirection * velocityFactor),
                         GameObject.Find("TeacherTexture").transform.localPosition.y,
                         GameObject.Find("TeacherTexture").transform.localPosition.z);
         // remove and mark the empty slot
@@ -293,30 +289,30 @@ public  class NoteManager : MonoBehaviour
             {
                 if (storage[i] != null && storage[i].transformRef != null)
                 {
-                    Transform temp1 = storage[i].transformRef;
-                    if (temp1.position.x <= 0.75f * Screen.width)
+                    Transform noteTransform = storage[i].transformRef;
+                    if (noteTransform.position.x <= 0.75f * Screen.width)
                     {
-                        temp1.GetComponent<RawImage>().color = new Color(temp1.GetComponent<RawImage>().color.r,
-                        temp1.GetComponent<RawImage>().color.g,
-                        temp1.GetComponent<RawImage>().color.b, 0);
-                        temp1.Find("Text").transform.GetComponent<Text>().color = new Color(temp1.Find("Text").transform.GetComponent<Text>().color.r,
-                        temp1.Find("Text").transform.GetComponent<Text>().color.g,
-                        temp1.Find("Text").transform.GetComponent<Text>().color.b, 0);
-                        temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color = new Color(temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.r,
-                    temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.g,
-                    temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.b, 255);
+                        noteTransform.GetComponent<RawImage>().color = new Color(noteTransform.GetComponent<RawImage>().color.r,
+                        noteTransform.GetComponent<RawImage>().color.g,
+                        noteTransform.GetComponent<RawImage>().color.b, 0);
+                        noteTransform.Find("Text").transform.GetComponent<Text>().color = new Color(noteTransform.Find("Text").transform.GetComponent<Text>().color.r,
+                        noteTransform.Find("Text").transform.GetComponent<Text>().color.g,
+                        noteTransform.Find("Text").transform.GetComponent<Text>().color.b, 0);
+                        noteTransform.Find("PaperIcon").transform.GetComponent<RawImage>().color = new Color(noteTransform.Find("PaperIcon").transform.GetComponent<RawImage>().color.r,
+                    noteTransform.Find("PaperIcon").transform.GetComponent<RawImage>().color.g,
+                    noteTransform.Find("PaperIcon").transform.GetComponent<RawImage>().color.b, 255);
                     }
                     else
                     {
-                        temp1.GetComponent<RawImage>().color = new Color(temp1.GetComponent<RawImage>().color.r,
-                        temp1.GetComponent<RawImage>().color.g,
-                        temp1.GetComponent<RawImage>().color.b, 255);
-                        temp1.Find("Text").transform.GetComponent<Text>().color = new Color(temp1.Find("Text").transform.GetComponent<Text>().color.r,
-                        temp1.Find("Text").transform.GetComponent<Text>().color.g,
-                        temp1.Find("Text").transform.GetComponent<Text>().color.b, 255);
-                        temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color = new Color(temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.r,
-                    temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.g,
-                    temp1.Find("PaperIcon").transform.GetComponent<RawImage>().color.b, 0);
+                        noteTransform.GetComponent<RawImage>().color = new Color(noteTransform.GetComponent<RawImage>().color.r,
+                        noteTransform.GetComponent<RawImage>().color.g,
+                        noteTransform.GetComponent<RawImage>().color.b, 255);
+                        noteTransform.Find("Text").transform.GetComponent<Text>().color = new Color(noteTransform.Find("Text").transform.GetComponent<Text>().color.r,
+                        noteTransform.Find("Text").transform.GetComponent<Text>().color.g,
+                        noteTransform.Find("Text").transform.GetComponent<Text>().color.b, 255);
+                        noteTransform.Find("PaperIcon").transform.GetComponent<RawImage>().color = new Color(noteTransform.Find("PaperIcon").transform.GetComponent<RawImage>().color.r,
+                    noteTransform.Find("PaperIcon").transform.GetComponent<RawImage>().color.g,
+                    noteTransform.Find("PaperIcon").transform.GetComponent<RawImage>().color.b, 0);
                     }
                 }
             }
