@@ -143,7 +143,7 @@ public class DragDropNoteHelper : MonoBehaviour
         {
             // Storage.Count is read after the note was removed, so a release outside slots 0 to 3
             // appends the note at the end. With two notes left, it goes to index 2.
-            int tempStorage = GameObject.Find("NoteManager").GetComponent<NoteManager>().storage.Count; //targetted area
+            int target = GameObject.Find("NoteManager").GetComponent<NoteManager>().storage.Count;
 
             for(int i = 0; i <= 3; i++)
             {
@@ -156,14 +156,14 @@ public class DragDropNoteHelper : MonoBehaviour
                 if (r.xMin <= inner.x && r.xMax >= inner.x &&
                 r.yMin <= inner.y && r.yMax >= inner.y)
                 {
-                    tempStorage = i;
+                    target = i;
                     break;
                 }
             }
 
             // After its first drop, the note can shine its recipient and be delivered.
             GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote.firstDrag = false;
-            GameObject.Find("NoteManager").GetComponent<NoteManager>().AddNoteToList(GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote, tempStorage);
+            GameObject.Find("NoteManager").GetComponent<NoteManager>().AddNoteToList(GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote, target);
             GameObject.Find("NoteManager").GetComponent<NoteManager>().dragging = false;
         } else
         {
@@ -180,8 +180,8 @@ public class DragDropNoteHelper : MonoBehaviour
             }
             else
             {
-                // Find the tempStorage
-                int tempStorage = 0;
+                // Find the seat under the pointer
+                int target = 0;
 
                 for(int i = 1; i <= 25; i++)
                 {
@@ -191,21 +191,21 @@ public class DragDropNoteHelper : MonoBehaviour
                     if (local.xMin <= inner.x && local.xMax >= inner.x &&
                     local.yMin <= inner.y && local.yMax >= inner.y)
                     {
-                        tempStorage = i;
+                        target = i;
                         break;
                     }
                 }
 
                 // A note on its first drag cannot be delivered. It always falls back into the
                 // tray, even when it is dropped on a seat.
-                if (tempStorage != 0 && !GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote.firstDrag) 
+                if (target != 0 && !GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote.firstDrag) 
                 {
-                    OnDropOnStudent(GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote, tempStorage);
+                    OnDropOnStudent(GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote, target);
                     Destroy(GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote.transformRef.gameObject);
                     GameObject.Find("NoteManager").GetComponent<NoteManager>().dragging = false;
                 } else
                 {
-                    tempStorage = GameObject.Find("NoteManager").GetComponent<NoteManager>().storage.Count; //targetted area
+                    target = GameObject.Find("NoteManager").GetComponent<NoteManager>().storage.Count;
 
                     for (int i = 0; i <= 3; i++)
                     {
@@ -216,13 +216,13 @@ public class DragDropNoteHelper : MonoBehaviour
                         if (r2.xMin <= inner.x && r2.xMax >= inner.x &&
                         r2.yMin <= inner.y && r2.yMax >= inner.y)
                         {
-                            tempStorage = i;
+                            target = i;
                             break;
                         }
                     }
 
                     GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote.firstDrag = false;
-                    GameObject.Find("NoteManager").GetComponent<NoteManager>().AddNoteToList(GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote, tempStorage);
+                    GameObject.Find("NoteManager").GetComponent<NoteManager>().AddNoteToList(GameObject.Find("NoteManager").GetComponent<NoteManager>().draggingNote, target);
                     GameObject.Find("NoteManager").GetComponent<NoteManager>().dragging = false;
                 }
             }

@@ -76,20 +76,20 @@ public class StudentManager : MonoBehaviour
             col = Random.Range(0, columns);
         }
         // Yields 0 to 5, so any of the six members of a group can be chosen as receiver.
-        int temp = Random.Range(0, group1A.Length);
+        int member = Random.Range(0, group1A.Length);
         if (pick)
         {
             sender = studentMatrix[row, col];
             if(sender != 13) // exclude the teacher
             {
                 if (group1A.Contains(sender))
-                    receiver = group1B[temp];
+                    receiver = group1B[member];
                 else if (group1B.Contains(sender))
-                    receiver = group1A[temp];
+                    receiver = group1A[member];
                 else if (group2A.Contains(sender))
-                    receiver = group2B[temp];
+                    receiver = group2B[member];
                 else if (group2B.Contains(sender))
-                    receiver = group2A[temp];
+                    receiver = group2A[member];
             }
             
         }
