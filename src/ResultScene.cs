@@ -32,25 +32,25 @@ public class ResultScene : MonoBehaviour
 
 
 
-        int diff = 0, numTie = 0;
+        int topCount = 0, titleNumber = 0;
         // Picks the largest stat; on a tie the earlier one wins, in the order delivered, messed,
         // reported, kept. With 6, 6, 2, 0 the title is Cupid.
-        diff = PlayerPrefs.GetInt("Data-Delivered");
-        numTie = 1;
-        if (PlayerPrefs.GetInt("Data-Messed") > diff)
+        topCount = PlayerPrefs.GetInt("Data-Delivered");
+        titleNumber = 1;
+        if (PlayerPrefs.GetInt("Data-Messed") > topCount)
         {
-            diff = PlayerPrefs.GetInt("Data-Messed");
-            numTie = 2;
+            topCount = PlayerPrefs.GetInt("Data-Messed");
+            titleNumber = 2;
         }
-        if (PlayerPrefs.GetInt("Data-Reported") > diff)
+        if (PlayerPrefs.GetInt("Data-Reported") > topCount)
         {
-            diff = PlayerPrefs.GetInt("Data-Reported");
-            numTie = 3;
+            topCount = PlayerPrefs.GetInt("Data-Reported");
+            titleNumber = 3;
         }
-        if (PlayerPrefs.GetInt("Data-Kept") > diff)
+        if (PlayerPrefs.GetInt("Data-Kept") > topCount)
         {
-            diff = PlayerPrefs.GetInt("Data-Kept");
-            numTie = 4;
+            topCount = PlayerPrefs.GetInt("Data-Kept");
+            titleNumber = 4;
         }
 
 
@@ -58,33 +58,33 @@ public class ResultScene : MonoBehaviour
         // Emoji setting
         string title = string.Empty;
 
-        // A top count under 5 gives "Sucker" with no emoji; numTie 0 matches none of the cases
+        // A top count under 5 gives "Sucker" with no emoji; titleNumber 0 matches none of the cases
         // below, so the emoji found here isn't touched again.
-        if (diff < 5)
+        if (topCount < 5)
         {
             title = "Sucker";
             GameObject.Find("emoji").SetActive(false);
-            numTie = 0;
+            titleNumber = 0;
         }
         List<string> titlesAvailable = new List<string>();
-        if (numTie == 1)
+        if (titleNumber == 1)
         {
             titlesAvailable.Add("Cupid");
             GameObject.Find("emoji").GetComponent<RawImage>().texture = Resources.Load<Texture>("cupid_emoji");
         }
-        if (numTie == 2)
+        if (titleNumber == 2)
         {
             titlesAvailable.Add("Wrecker");
             GameObject.Find("emoji").GetComponent<RawImage>().texture = Resources.Load<Texture>("wrecker_emoji");
         }
-        if (numTie == 3)
+        if (titleNumber == 3)
         {
 
             titlesAvailable.Add("Snitch");
             GameObject.Find("emoji").GetComponent<RawImage>().texture = Resources.Load<Texture>("snitch_emoji");
         }
             
-        if (numTie == 4)
+        if (titleNumber == 4)
         {
             titlesAvailable.Add("Weirdo");
             GameObject.Find("emoji").GetComponent<RawImage>().texture = Resources.Load<Texture>("weirdo_emoji");
